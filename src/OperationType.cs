@@ -1,0 +1,8 @@
+public enum OperationType
+{
+  Add,
+  Red,
+  Mul,
+  Div,   
+
+}
