@@ -11,7 +11,7 @@ public class FallDownGame : MonoBehaviour
     private int maxScore;
 
     private FallDownGameAPI.NumberItem[] CurSelectedNumbers = new FallDownGameAPI.NumberItem[2];
-    private FallDownGameAPI.OperationItem CurOperationType;
+    private FallDownGameAPI.OperationItem CurSelectedOperation;
     private bool isGameOver;
 
     public int CurScore
@@ -63,7 +63,7 @@ public class FallDownGame : MonoBehaviour
             }
             else
             {
-                if (CurOperationType == null)
+                if (CurSelectedOperation == null)
                 {
                     EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedNumbers[0].id, false);
                     FallDownGameAPI.NumberItem numberItem = new FallDownGameAPI.NumberItem(value, id);
@@ -83,22 +83,22 @@ public class FallDownGame : MonoBehaviour
         }
         else
         {
-            if (CurOperationType == null)
+            if (CurSelectedOperation == null)
             {
                 FallDownGameAPI.OperationItem operationItem = new FallDownGameAPI.OperationItem((OperationType)value, id);
-                CurOperationType = operationItem;
+                CurSelectedOperation = operationItem;
                 EventCenter.Broadcast(EventType.UpdateSelectSprite, id, true);
             }
-            else if (CurOperationType.id == id)
+            else if (CurSelectedOperation.id == id)
             {
-                EventCenter.Broadcast(EventType.UpdateSelectSprite, CurOperationType.id, false);
-                CurOperationType = null;
+                EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedOperation.id, false);
+                CurSelectedOperation = null;
             }
             else
             {
-                EventCenter.Broadcast(EventType.UpdateSelectSprite, CurOperationType.id, false);
+                EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedOperation.id, false);
                 FallDownGameAPI.OperationItem operationItem = new FallDownGameAPI.OperationItem((OperationType)value, id);
-                CurOperationType = operationItem;
+                CurSelectedOperation = operationItem;
 
                 EventCenter.Broadcast(EventType.UpdateSelectSprite, id, true);
             }
@@ -114,7 +114,7 @@ public class FallDownGame : MonoBehaviour
         // gives 3 (integer division truncates).
         int num1 = CurSelectedNumbers[0].numbers;
         int num2 = CurSelectedNumbers[1].numbers;
-        OperationType operationType = CurOperationType.operationType;
+        OperationType operationType = CurSelectedOperation.operationType;
         int result = 0;
         switch (operationType)
         {
@@ -150,13 +150,13 @@ public class FallDownGame : MonoBehaviour
             {
                 EventCenter.Broadcast(EventType.DestroyCandy, CurSelectedNumbers[0].id);
                 EventCenter.Broadcast(EventType.DestroyCandy, CurSelectedNumbers[1].id);
-                EventCenter.Broadcast(EventType.DestroyCandy, CurOperationType.id);
+                EventCenter.Broadcast(EventType.DestroyCandy, CurSelectedOperation.id);
                 AddScore(false);
             }
             else
             {
                 EventCenter.Broadcast(EventType.DestroyCandy, CurSelectedNumbers[0].id);
-                EventCenter.Broadcast(EventType.DestroyCandy, CurOperationType.id);
+                EventCenter.Broadcast(EventType.DestroyCandy, CurSelectedOperation.id);
                 EventCenter.Broadcast(EventType.UpdateNumber, CurSelectedNumbers[1].id, result);
             }
 
@@ -164,17 +164,17 @@ public class FallDownGame : MonoBehaviour
             // selection.
             CurSelectedNumbers[0] = null;
             CurSelectedNumbers[1] = null;
-            CurOperationType = null;
+            CurSelectedOperation = null;
         }
         else
         {
             // Invalid results destroy nothing. They only show the tip and drop the selection.
             FallDownUI.Instance.ShowErrorTip();
             EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedNumbers[0].id, false);
-            EventCenter.Broadcast(EventType.UpdateSelectSprite, CurOperationType.id, false);
+            EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedOperation.id, false);
             CurSelectedNumbers[0] = null;
             CurSelectedNumbers[1] = null;
-            CurOperationType = null;
+            CurSelectedOperation = null;
         }
     }
 
