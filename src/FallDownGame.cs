@@ -76,7 +76,7 @@ public class FallDownGame : MonoBehaviour
                     // nothing to unhighlight for it.
                     FallDownGameAPI.NumberItem numberItem = new FallDownGameAPI.NumberItem(value, id);
                     CurSelectedNumbers[1] = numberItem;
-                    Debug.Log(CurSelectedNumbers[1].numbers);
+                    Debug.Log(CurSelectedNumbers[1].number);
                     Calculate();
                 }
             }
@@ -112,8 +112,8 @@ public class FallDownGame : MonoBehaviour
     {
         // Order matters: the first tapped number is the left operand, so 3 - 5 gives -2 and 7 / 2
         // gives 3 (integer division truncates).
-        int num1 = CurSelectedNumbers[0].numbers;
-        int num2 = CurSelectedNumbers[1].numbers;
+        int num1 = CurSelectedNumbers[0].number;
+        int num2 = CurSelectedNumbers[1].number;
         OperationType operationType = CurSelectedOperation.operationType;
         int result = 0;
         switch (operationType)

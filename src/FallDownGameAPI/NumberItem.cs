@@ -2,12 +2,12 @@ namespace FallDownGameAPI
 {    
   public class NumberItem
   {
-      public int numbers;
+      public int number;
       public int id;
     
       public NumberItem(int num,int id)
       {
-          numbers = num;
+          number = num;
           this.id = id;
       }
 
