@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using FallDownGameAPI;
 
 public delegate void CallBack();
 

@@ -52,8 +52,7 @@ public class FallDownGame : MonoBehaviour
         {
             if (CurSelectedNumbers[0] == null)
             {
-                FallDownGameAPI.NumberItem numberItem = new FallDownGameAPI.NumberItem(value, id);
-                CurSelectedNumbers[0] = numberItem;
+                CurSelectedNumbers[0] = new FallDownGameAPI.NumberItem(value, id);
                 EventCenter.Broadcast(EventType.UpdateSelectSprite, id, true);
             }
             else if (CurSelectedNumbers[0].id == id)
@@ -66,16 +65,14 @@ public class FallDownGame : MonoBehaviour
                 if (CurSelectedOperation == null)
                 {
                     EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedNumbers[0].id, false);
-                    FallDownGameAPI.NumberItem numberItem = new FallDownGameAPI.NumberItem(value, id);
-                    CurSelectedNumbers[0] = numberItem;
+                    CurSelectedNumbers[0] = new FallDownGameAPI.NumberItem(value, id);
                     EventCenter.Broadcast(EventType.UpdateSelectSprite, id, true);
                 }
                 else
                 {
                     // The second number is never highlighted, so the failure path in Calculate has
                     // nothing to unhighlight for it.
-                    FallDownGameAPI.NumberItem numberItem = new FallDownGameAPI.NumberItem(value, id);
-                    CurSelectedNumbers[1] = numberItem;
+                    CurSelectedNumbers[1] = new FallDownGameAPI.NumberItem(value, id);
                     Debug.Log(CurSelectedNumbers[1].number);
                     Calculate();
                 }
@@ -85,8 +82,7 @@ public class FallDownGame : MonoBehaviour
         {
             if (CurSelectedOperation == null)
             {
-                FallDownGameAPI.OperationItem operationItem = new FallDownGameAPI.OperationItem((OperationType)value, id);
-                CurSelectedOperation = operationItem;
+                CurSelectedOperation = new FallDownGameAPI.OperationItem((OperationType)value, id);
                 EventCenter.Broadcast(EventType.UpdateSelectSprite, id, true);
             }
             else if (CurSelectedOperation.id == id)
@@ -97,8 +93,7 @@ public class FallDownGame : MonoBehaviour
             else
             {
                 EventCenter.Broadcast(EventType.UpdateSelectSprite, CurSelectedOperation.id, false);
-                FallDownGameAPI.OperationItem operationItem = new FallDownGameAPI.OperationItem((OperationType)value, id);
-                CurSelectedOperation = operationItem;
+                CurSelectedOperation = new FallDownGameAPI.OperationItem((OperationType)value, id);
 
                 EventCenter.Broadcast(EventType.UpdateSelectSprite, id, true);
             }

@@ -60,11 +60,10 @@ public class Number : MonoBehaviour
             singleNumber.SetActive(false);
             doubleNumber1.SetActive(true);
             doubleNumber2.SetActive(true);
-            int num1;
             // Splits into tens and units: 24 gives 2 and 4. Results never exceed 24, so two digits
             // are enough.
             int lastNumber = number % 10;
-            num1 = (number - lastNumber) / 10;
+            int num1 = (number - lastNumber) / 10;
 
             doubleNumber1.GetComponent<SpriteRenderer>().sprite = ManagerVars.Instance.numbersSprite[num1];
             doubleNumber2.GetComponent<SpriteRenderer>().sprite = ManagerVars.Instance.numbersSprite[lastNumber];
